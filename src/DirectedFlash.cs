@@ -16,6 +16,7 @@ namespace MonkeyAirBoard_Particles {
         public const byte MaxIntensity = 255;
         public float Intensity;
         public const byte IntensityDecrease = 16;
+        public enum SpriteTypes { Type1 = 1 }
 
         public Vector2 OriginPosition;
         public float Angle;

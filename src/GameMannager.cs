@@ -18,6 +18,14 @@ namespace MonkeyAirBoard_Particles
         /// The logo is shown for this many Update calls.
         /// </summary>
         public const int LogoTime = 200;
+        /// <summary>
+        /// The CurrentMenu values, in the order of the CurrentMenu comment.
+        /// </summary>
+        public enum MenuStates { GamePlayIntro = 1, Main, Credits, ChoosePlayer, Controls, Pause, EndGame }
+        /// <summary>
+        /// The main menu option that a trial copy rejects.
+        /// </summary>
+        public enum MainMenuOptions { StartGame = 2 }
 
         //In Menu Screen FraC)s para M2
         public Reality CurrentReality;

@@ -11,6 +11,7 @@ namespace MonkeyAirBoard_Particles
         public const byte MaxIntensity = 255;
         public const float MinRadius = 80;
         public const float MaxRadius = 160;
+        public enum SpriteTypes { Type1 = 1 }
 
         // -- VARIABLES --
         public float CurrentRadius;

@@ -17,6 +17,9 @@ namespace MonkeyAirBoard_Particles {
         public const byte MinIntensity = 0;
         public const byte MaxIntensity = 255;
 
+        //Sprite types.
+        public enum SpriteTypes { Type1 = 1, Type2 }
+
         //Movement speed levels.
         public const float MinMovementSpeed = 20f;
         public const float MaxMovementSpeed = 30f;

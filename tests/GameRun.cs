@@ -1,0 +1,168 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.InteropServices;
+using Microsoft.Xna.Framework;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace MonkeyAirBoard_Particles
+{
+    /// <summary>
+    /// Runs Game1 as Program does, with a script component that acts between frames and reads
+    /// the game's private parts. A script yields the number of frames to wait.
+    /// </summary>
+    sealed class GameRun : GameComponent
+    {
+        public const int MaxFrames = 20000;
+        public readonly Game1 Game1;
+        readonly IEnumerator<int> Script;
+        int Wait;
+        int Frames;
+
+        GameRun(Game1 Game, Func<GameRun, IEnumerable<int>> Script) : base(Game)
+        {
+            Game1 = Game;
+            this.Script = Script(this).GetEnumerator();
+        }
+
+        public static GameRun Play(Func<GameRun, IEnumerable<int>> Script)
+        {
+            var Game = new Game1();
+            Game.IsFixedTimeStep = false;
+            var Run = new GameRun(Game, Script);
+            Game.Components.Add(Run);
+            try
+            {
+                Game.Run();
+            }
+            finally
+            {
+                Sdl.DetachAll();
+            }
+            Assert.True(Run.Frames < MaxFrames, "the script did not end");
+            return Run;
+        }
+
+        public override void Update(GameTime gameTime)
+        {
+            if (++Frames >= MaxFrames)
+            {
+                Game.Exit();
+            }
+            else if (Wait > 0)
+            {
+                Wait--;
+            }
+            else if (Script.MoveNext())
+            {
+                Wait = Script.Current - 1;
+            }
+            else
+            {
+                Game.Exit();
+            }
+        }
+
+        public T Get<T>(string Name) => (T)typeof(Game1).GetField(Name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Game1);
+        public GameMannager Control => Get<GameMannager>("GameControl");
+        public Reality Reality => Get<Reality>("CurrentReality");
+        public LeftPlayer Left => Get<LeftPlayer>("LeftMonkey");
+        public RightPlayer Right => Get<RightPlayer>("RightMonkey");
+        public BouncingBall Ball => Get<BouncingBall>("TheBall");
+
+        /// <summary>Waits until the condition holds, at most Frames updates.</summary>
+        public IEnumerable<int> Until(Func<bool> Condition, int Frames = 1000)
+        {
+            for (int i = 0; !Condition(); i++)
+            {
+                Assert.True(i < Frames, "condition not reached");
+                yield return 1;
+            }
+        }
+
+        /// <summary>Holds a pad button or a key for a few frames, then releases it.</summary>
+        public IEnumerable<int> Press(Action<bool> Input)
+        {
+            Input(true);
+            yield return 3;
+            Input(false);
+            yield return 3;
+        }
+
+        /// <summary>Waits out the logo, then claims the main player with the pad.</summary>
+        public IEnumerable<int> ToMainMenu(Pad Pad)
+        {
+            foreach (var f in Until(() => Control.CurrentMenu == 2, 400)) yield return f;
+            foreach (var f in Press(d => Pad.Button(Pad.A, d))) yield return f;
+        }
+    }
+
+    /// <summary>
+    /// SDL's virtual joystick and key events, in the libSDL2 that MonoGame loaded.
+    /// </summary>
+    static class Sdl
+    {
+        static readonly List<IntPtr> Attached = new List<IntPtr>();
+
+        static Sdl()
+        {
+            NativeLibrary.SetDllImportResolver(typeof(Sdl).Assembly, (Name, Assembly, Path) =>
+                NativeLibrary.Load(File.ReadLines("/proc/self/maps").Select(l => l.Split(' ').Last()).First(l => l.Contains("libSDL2"))));
+        }
+
+        [DllImport("SDL2")] static extern int SDL_JoystickAttachVirtual(int type, int naxes, int nbuttons, int nhats);
+        [DllImport("SDL2")] static extern int SDL_JoystickDetachVirtual(int device_index);
+        [DllImport("SDL2")] static extern int SDL_NumJoysticks();
+        [DllImport("SDL2")] static extern IntPtr SDL_JoystickOpen(int device_index);
+        [DllImport("SDL2")] static extern void SDL_JoystickClose(IntPtr joystick);
+        [DllImport("SDL2")] public static extern int SDL_JoystickSetVirtualButton(IntPtr joystick, int button, byte value);
+        [DllImport("SDL2")] public static extern int SDL_JoystickSetVirtualAxis(IntPtr joystick, int axis, short value);
+        [DllImport("SDL2")] static extern int SDL_PushEvent(byte[] sdl_event);
+
+        public static IntPtr Attach()
+        {
+            IntPtr Joystick = SDL_JoystickOpen(SDL_JoystickAttachVirtual(1, 6, 15, 0));
+            Attached.Add(Joystick);
+            return Joystick;
+        }
+
+        public static void Detach(IntPtr Joystick)
+        {
+            SDL_JoystickClose(Joystick);
+            Attached.Remove(Joystick);
+            SDL_JoystickDetachVirtual(SDL_NumJoysticks() - 1);
+        }
+
+        public static void DetachAll()
+        {
+            while (Attached.Count > 0) Detach(Attached[^1]);
+        }
+
+        public const int Up = 0x40000052, Down = 0x40000051, Left = 0x40000050, Enter = 13, Escape = 27;
+
+        public static void Key(int Sym, bool Down)
+        {
+            var Event = new byte[56];
+            BitConverter.TryWriteBytes(Event.AsSpan(0), Down ? 0x300 : 0x301);
+            Event[12] = (byte)(Down ? 1 : 0);
+            BitConverter.TryWriteBytes(Event.AsSpan(20), Sym);
+            SDL_PushEvent(Event);
+        }
+    }
+
+    /// <summary>A virtual gamepad; button and axis numbers as SDL names them.</summary>
+    sealed class Pad
+    {
+        public const int A = 0, B = 1, Start = 6, DPadUp = 11, DPadDown = 12;
+        public const int LeftY = 1, RightX = 2, RightY = 3, RightTrigger = 5;
+        public readonly IntPtr Joystick = Sdl.Attach();
+
+        public void Button(int Button, bool Down) => Sdl.SDL_JoystickSetVirtualButton(Joystick, Button, (byte)(Down ? 1 : 0));
+        public void Axis(int Axis, short Value) => Sdl.SDL_JoystickSetVirtualAxis(Joystick, Axis, Value);
+        public void Detach() => Sdl.Detach(Joystick);
+    }
+}
