@@ -229,6 +229,12 @@ namespace MonkeyAirBoard_Particles
             // purchase made while the game is running.
             GameControl.TrialVersion = Microsoft.Xna.Framework.GamerServices.Guide.IsTrialMode;
             GameControl.ManageInputGamePad();
+            // Both input paths share ButtonDown, and each clears it while its own buttons are up,
+            // so the keyboard drives the menus only while no pad holds them.
+            if (GameControl.HasPlayerIndex == false)
+            {
+                GameControl.ManageInputKeyboard();
+            }
             // Exit only asks the game loop to stop. The rest of this Update still runs once
             // afterwards.
             if (GameControl.EndGame == true)
@@ -243,6 +249,10 @@ namespace MonkeyAirBoard_Particles
                 if (LeftMonkey.UserControlled == true)
                 {
                     LeftMonkey.ManageInputGamePad();
+                    if (LeftMonkey.HaveGamePad == false)
+                    {
+                        LeftMonkey.ManageInputKeyboard();
+                    }
                 }
                 else
                 {
@@ -251,6 +261,10 @@ namespace MonkeyAirBoard_Particles
                 if (RightMonkey.UserControlled == true)
                 {
                     RightMonkey.ManageInputGamePad();
+                    if (RightMonkey.HaveGamePad == false)
+                    {
+                        RightMonkey.ManageInputKeyboard();
+                    }
                 }
                 else
                 {

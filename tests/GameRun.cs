@@ -1,9 +1,12 @@
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Runtime.InteropServices;
+using System.Threading;
+using System.Threading.Tasks;
 using Microsoft.Xna.Framework;
 using Xunit;
 
@@ -13,25 +16,53 @@ namespace MonkeyAirBoard_Particles
 {
     /// <summary>
     /// Runs Game1 as Program does, with a script component that acts between frames and reads
-    /// the game's private parts. A script yields the number of frames to wait.
+    /// the game's private parts. A script yields the number of frames to wait, or a nested script.
     /// </summary>
     sealed class GameRun : GameComponent
     {
         public const int MaxFrames = 20000;
         public readonly Game1 Game1;
-        readonly IEnumerator<int> Script;
+        readonly Stack<IEnumerator<object>> Script = new Stack<IEnumerator<object>>();
         int Wait;
         int Frames;
 
-        GameRun(Game1 Game, Func<GameRun, IEnumerable<int>> Script) : base(Game)
+        GameRun(Game1 Game, Func<GameRun, IEnumerable<object>> Script) : base(Game)
         {
             Game1 = Game;
-            this.Script = Script(this).GetEnumerator();
+            this.Script.Push(Script(this).GetEnumerator());
         }
 
-        public static GameRun Play(Func<GameRun, IEnumerable<int>> Script)
+        /// <summary>
+        /// Every game of the test run is played on this one thread, where SDL and OpenGL were
+        /// first started.
+        /// </summary>
+        static readonly BlockingCollection<Action> GameThread = new BlockingCollection<Action>();
+        /// <summary>
+        /// Games are never disposed (the next one's audio would fail to open), and are kept here
+        /// so that no finalizer releases their windows from another thread.
+        /// </summary>
+        static readonly List<Game1> Played = new List<Game1>();
+
+        static GameRun()
+        {
+            new Thread(() => { foreach (var Job in GameThread.GetConsumingEnumerable()) Job(); }) { IsBackground = true }.Start();
+        }
+
+        public static GameRun Play(Func<GameRun, IEnumerable<object>> Script)
+        {
+            var Done = new TaskCompletionSource<GameRun>();
+            GameThread.Add(() =>
+            {
+                try { Done.SetResult(PlayHere(Script)); }
+                catch (Exception Error) { Done.SetException(Error); }
+            });
+            return Done.Task.GetAwaiter().GetResult();
+        }
+
+        static GameRun PlayHere(Func<GameRun, IEnumerable<object>> Script)
         {
             var Game = new Game1();
+            Played.Add(Game);
             Game.IsFixedTimeStep = false;
             var Run = new GameRun(Game, Script);
             Game.Components.Add(Run);
@@ -57,13 +88,20 @@ namespace MonkeyAirBoard_Particles
             {
                 Wait--;
             }
-            else if (Script.MoveNext())
-            {
-                Wait = Script.Current - 1;
-            }
             else
             {
-                Game.Exit();
+                while (Script.Count > 0 && Wait == 0)
+                {
+                    if (!Script.Peek().MoveNext())
+                        Script.Pop();
+                    else if (Script.Peek().Current is int Frames)
+                        Wait = Frames;
+                    else
+                        Script.Push(((IEnumerable<object>)Script.Peek().Current).GetEnumerator());
+                }
+                if (Script.Count == 0)
+                    Game.Exit();
+                Wait--;
             }
         }
 
@@ -75,7 +113,7 @@ namespace MonkeyAirBoard_Particles
         public BouncingBall Ball => Get<BouncingBall>("TheBall");
 
         /// <summary>Waits until the condition holds, at most Frames updates.</summary>
-        public IEnumerable<int> Until(Func<bool> Condition, int Frames = 1000)
+        public IEnumerable<object> Until(Func<bool> Condition, int Frames = 1000)
         {
             for (int i = 0; !Condition(); i++)
             {
@@ -85,7 +123,7 @@ namespace MonkeyAirBoard_Particles
         }
 
         /// <summary>Holds a pad button or a key for a few frames, then releases it.</summary>
-        public IEnumerable<int> Press(Action<bool> Input)
+        public IEnumerable<object> Press(Action<bool> Input)
         {
             Input(true);
             yield return 3;
@@ -93,12 +131,11 @@ namespace MonkeyAirBoard_Particles
             yield return 3;
         }
 
-        /// <summary>Waits out the logo, then claims the main player with the pad.</summary>
-        public IEnumerable<int> ToMainMenu(Pad Pad)
-        {
-            foreach (var f in Until(() => Control.CurrentMenu == 2, 400)) yield return f;
-            foreach (var f in Press(d => Pad.Button(Pad.A, d))) yield return f;
-        }
+        public IEnumerable<object> Key(int Sym) => Press(Down => Sdl.Key(Sym, Down));
+        public IEnumerable<object> Button(Pad Pad, int Button) => Press(Down => Pad.Button(Button, Down));
+
+        /// <summary>Waits out the logo screen.</summary>
+        public IEnumerable<object> ToMainMenu() => Until(() => Control.CurrentMenu == 2, 400);
     }
 
     /// <summary>

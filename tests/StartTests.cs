@@ -11,7 +11,7 @@ namespace MonkeyAirBoard_Particles
         {
             GameRun.Play(Run => Script(Run));
 
-            IEnumerable<int> Script(GameRun Run)
+            IEnumerable<object> Script(GameRun Run)
             {
                 // The script first runs after the first update.
                 Assert.Equal(1, Run.Control.CurrentMenu);
