@@ -718,8 +718,10 @@ namespace MonkeyAirBoard_Particles
                 }
 
                 // If there's a possibility, punch, o no punchy
+                // A thousandth of a pixel covers float rounding, so a ball that Reset placed at
+                // exactly full reach counts as within it.
                 if (CurrentReality.RandomNumber.NextDouble() <= AttentionDeficit
-                    && (CurrentReality.TheBall.CurrentCenterPosition - CoreCenter).Length() <= MaxRadiusReach )
+                    && (CurrentReality.TheBall.CurrentCenterPosition - CoreCenter).Length() <= MaxRadiusReach + 0.001f )
                 {
                     if (!IsPunching && !IsRetreiving)
                     {

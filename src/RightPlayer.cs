@@ -573,8 +573,9 @@ namespace MonkeyAirBoard_Particles
                 } 
 
                 // A 10% chance per update to punch, but only while the ball is within full reach
-                // of the core.
-                if (this.CurrentReality.RandomNumber.NextDouble() <= 0.10f && (this.CurrentReality.TheBall.CurrentCenterPosition - this.CoreCenter).Length() <= this.MaxRadiusReach)
+                // of the core. A thousandth of a pixel covers float rounding, so a ball that Reset
+                // placed at exactly full reach counts as within it.
+                if (this.CurrentReality.RandomNumber.NextDouble() <= 0.10f && (this.CurrentReality.TheBall.CurrentCenterPosition - this.CoreCenter).Length() <= this.MaxRadiusReach + 0.001f)
                 { 
                     if (!this.IsPunching && !this.IsRetreiving) 
                     { 
