@@ -12,13 +12,7 @@ namespace MonkeyAirBoard_Particles
 
             IEnumerable<object> Script(GameRun Run)
             {
-                var Pad = new Pad();
-                yield return Run.ToMainMenu();
-                yield return Run.Button(Pad, Pad.A);
-                yield return Run.Button(Pad, Pad.A);
-                yield return Run.Button(Pad, Pad.A);
-                yield return Run.Button(Pad, Pad.A);
-                Assert.True(Run.Control.GameMode);
+                yield return Run.OnePlayerMatch(new Pad(), 1);
                 Assert.True(Run.Left.UserControlled);
                 Assert.False(Run.Right.UserControlled);
                 yield return Run.Until(() => Run.Ball.CurrentSpeed.Length() > 0, 600);

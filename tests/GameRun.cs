@@ -136,6 +136,22 @@ namespace MonkeyAirBoard_Particles
 
         /// <summary>Waits out the logo screen.</summary>
         public IEnumerable<object> ToMainMenu() => Until(() => Control.CurrentMenu == 2, 400);
+
+        /// <summary>
+        /// Claims the main player with the pad and starts a one-player match on the chosen side
+        /// (side selection option 1 left, 2 right).
+        /// </summary>
+        public IEnumerable<object> OnePlayerMatch(Pad Pad, int Side)
+        {
+            yield return ToMainMenu();
+            yield return Button(Pad, Pad.A);
+            yield return Button(Pad, Pad.A);
+            if (Side == 2)
+                yield return Button(Pad, Pad.DPadDown);
+            yield return Button(Pad, Pad.A);
+            yield return Button(Pad, Pad.A);
+            Assert.True(Control.GameMode);
+        }
     }
 
     /// <summary>
