@@ -741,8 +741,8 @@ namespace MonkeyAirBoard_Particles
         public void ManageInputKeyboard()
         {
             // The keyboard path reads its own state each call and shares ButtonDown and
-            // ArrowMoving with the gamepad path. A key held down can therefore block a pad press
-            // until it is released, and the reverse.
+            // ArrowMoving with the gamepad path. Each path clears ButtonDown while its own keys or
+            // buttons are up, so Game1 calls this only while no pad holds the menus.
             CurrentKeyboardState = Keyboard.GetState();
 
         #region GameMode
