@@ -74,9 +74,7 @@ namespace MonkeyAirBoard_Particles {
             // grows.
             DrawingColor.A = (byte)CurrentSmoke.CurrentIntensity;
 
-            // Sprite types 1 and 2 differ only in their sprite dimensions; type 0, which AddSmoke
-            // can also create, matches no case, so its origin and rectangles keep whatever the
-            // previously drawn puff left.
+            // Sprite types 1 and 2 differ only in their sprite dimensions.
             switch (CurrentSmoke.SpriteType) {
                 case 1:
                     DrawingOrigin.X = Sprite1Dimensions.X / 2.0f;
@@ -134,8 +132,8 @@ namespace MonkeyAirBoard_Particles {
                     if (RandomNumber.NextDouble() > .5f)
                         TempRotationSpeed *= -1;
 
-                    // Random.Next(3) gives a sprite type of 0, 1 or 2.
-                    SmokeList[ObjectCounter] = new Smoke(CurrentCenterPosition, 30f, 65f, MovementAngle, TempMovementSpeed, TempRotationSpeed, (byte)RandomNumber.Next(3));
+                    // Random.Next(1, 3) gives a sprite type of 1 or 2.
+                    SmokeList[ObjectCounter] = new Smoke(CurrentCenterPosition, 30f, 65f, MovementAngle, TempMovementSpeed, TempRotationSpeed, (byte)RandomNumber.Next(1, 3));
                     ActiveSmokes++;
                 }
                 else {
@@ -164,7 +162,7 @@ namespace MonkeyAirBoard_Particles {
                         TempRotationSpeed *= -1;
 
                     // With a speed of 0 the angle has no effect, so 0 is passed.
-                    SmokeList[ObjectCounter] = new Smoke(CurrentCenterPosition, 25f, 50f, 0, TempMovementSpeed, 0.6f * TempRotationSpeed, (byte)RandomNumber.Next(3));
+                    SmokeList[ObjectCounter] = new Smoke(CurrentCenterPosition, 25f, 50f, 0, TempMovementSpeed, 0.6f * TempRotationSpeed, (byte)RandomNumber.Next(1, 3));
                     ActiveSmokes++;
                 }
                 else {

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using Microsoft.Xna.Framework;
 using Xunit;
 
@@ -57,6 +58,8 @@ namespace MonkeyAirBoard_Particles
                 Assert.Equal(Right, Run.Reality.RightPlayerScore);
                 Assert.False(Run.Ball.IsInTheTable);
                 Assert.Equal(41, Smokes.ActiveSmokes);
+                // Every puff has one of the two smoke sprites that Draw knows.
+                Assert.All(Smokes.SmokeList.Where(Smoke => Smoke != null), Smoke => Assert.InRange(Smoke.SpriteType, 1, 2));
             }
         }
     }
