@@ -317,6 +317,11 @@ namespace MonkeyAirBoard_Particles
             // Initialize some status variables
             this.IsPunching = false;
             this.IsRetreiving = false;
+            // Update stops no rumble once the flag is cleared, so a running one is stopped here.
+            if (IsVibrating)
+            {
+                GamePad.SetVibration(GamePadIndex, 0.0f, 0.0f);
+            }
             this.IsVibrating = false;
             this.IsMoving = false;
 

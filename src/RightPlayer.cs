@@ -208,6 +208,11 @@ namespace MonkeyAirBoard_Particles
 
             this.IsPunching = false;
             this.IsRetreiving = false;
+            // Update stops no rumble once the flag is cleared, so a running one is stopped here.
+            if (this.IsVibrating)
+            {
+                GamePad.SetVibration(this.GamePadIndex, 0, 0);
+            }
             this.IsVibrating = false;
             this.IsMoving = false;
 

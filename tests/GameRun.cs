@@ -167,7 +167,20 @@ namespace MonkeyAirBoard_Particles
                 NativeLibrary.Load(File.ReadLines("/proc/self/maps").Select(l => l.Split(' ').Last()).First(l => l.Contains("libSDL2"))));
         }
 
-        [DllImport("SDL2")] static extern int SDL_JoystickAttachVirtual(int type, int naxes, int nbuttons, int nhats);
+        [StructLayout(LayoutKind.Sequential)]
+        struct VirtualJoystickDesc
+        {
+            public ushort Version, Type, Axes, Buttons, Hats, Vendor, Product, Padding;
+            public uint ButtonMask, AxisMask;
+            public IntPtr Name, UserData, Update, SetPlayerIndex, Rumble, RumbleTriggers, SetLed, SendEffect;
+        }
+
+        delegate int RumbleCallback(IntPtr UserData, ushort Low, ushort High);
+        /// <summary>The motor speeds each pad was last set to, by the pad's number.</summary>
+        public static readonly List<ushort> Rumbles = new List<ushort>();
+        static readonly RumbleCallback OnRumble = (UserData, Low, High) => { Rumbles[(int)UserData] = Math.Max(Low, High); return 0; };
+
+        [DllImport("SDL2")] static extern int SDL_JoystickAttachVirtualEx(ref VirtualJoystickDesc desc);
         [DllImport("SDL2")] static extern int SDL_JoystickDetachVirtual(int device_index);
         [DllImport("SDL2")] static extern int SDL_NumJoysticks();
         [DllImport("SDL2")] static extern IntPtr SDL_JoystickOpen(int device_index);
@@ -176,9 +189,14 @@ namespace MonkeyAirBoard_Particles
         [DllImport("SDL2")] public static extern int SDL_JoystickSetVirtualAxis(IntPtr joystick, int axis, short value);
         [DllImport("SDL2")] static extern int SDL_PushEvent(byte[] sdl_event);
 
-        public static IntPtr Attach()
+        /// <summary>A game controller with 6 axes and 15 buttons, whose rumble Rumble reads.</summary>
+        public static IntPtr Attach(out int Number)
         {
-            IntPtr Joystick = SDL_JoystickOpen(SDL_JoystickAttachVirtual(1, 6, 15, 0));
+            Number = Rumbles.Count;
+            Rumbles.Add(0);
+            var Desc = new VirtualJoystickDesc { Version = 1, Type = 1, Axes = 6, Buttons = 15, UserData = (IntPtr)Number,
+                Rumble = Marshal.GetFunctionPointerForDelegate(OnRumble) };
+            IntPtr Joystick = SDL_JoystickOpen(SDL_JoystickAttachVirtualEx(ref Desc));
             Attached.Add(Joystick);
             return Joystick;
         }
@@ -212,7 +230,13 @@ namespace MonkeyAirBoard_Particles
     {
         public const int A = 0, B = 1, Start = 6, DPadUp = 11, DPadDown = 12;
         public const int LeftY = 1, RightX = 2, RightY = 3, RightTrigger = 5;
-        public readonly IntPtr Joystick = Sdl.Attach();
+        public readonly IntPtr Joystick;
+        readonly int Number;
+
+        public Pad() => Joystick = Sdl.Attach(out Number);
+
+        /// <summary>The speed the game last set the pad's motors to.</summary>
+        public ushort Rumble => Sdl.Rumbles[Number];
 
         public void Button(int Button, bool Down) => Sdl.SDL_JoystickSetVirtualButton(Joystick, Button, (byte)(Down ? 1 : 0));
         public void Axis(int Axis, short Value) => Sdl.SDL_JoystickSetVirtualAxis(Joystick, Axis, Value);

@@ -26,6 +26,11 @@ namespace MonkeyAirBoard_Particles
                 Assert.True(Run.Get<ShockWaveFramework>("ShockWaves").ActiveShockWaves > 0);
                 Assert.True(Run.Get<DirectedFlashFramework>("DirectedFlashes").ActiveDirectedFlashes > 0);
                 Assert.True(Run.Get<DirectedParticleFramework>("DirectedParticles").ActiveDirectedParticles > 0);
+                // The hit rumbles the pad; a Reset during the rumble does not leave it running.
+                Assert.Equal(ushort.MaxValue, Pad.Rumble);
+                Run.Right.Reset();
+                yield return RightPlayer.VibrationTime + 2;
+                Assert.Equal(0, Pad.Rumble);
                 // Stick up and down turn the arm as far as its limits.
                 Pad.Axis(Pad.RightY, short.MinValue);
                 yield return 60;
