@@ -1107,9 +1107,9 @@ namespace MonkeyAirBoard_Particles
                     }
                     GameMode = false;
                     MenuMode = true;
-                    // ButtonDown is cleared so the end screen accepts a press at once, even if one
-                    // was latched during play.
-                    ButtonDown = false;
+                    // ButtonDown is set so the end screen waits until A and B are released, and a
+                    // button held during play does not leave it at once.
+                    ButtonDown = true;
                     CurrentMenu = 7;
                 }
                 else

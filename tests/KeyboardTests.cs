@@ -125,6 +125,7 @@ namespace MonkeyAirBoard_Particles
                 yield return Run.Key(Sdl.Enter);
                 Run.Control.GameTimer = GameMannager.GameTime - 5;
                 yield return Run.Until(() => Run.Control.CurrentMenu == 7, 10);
+                yield return 1;
                 yield return Run.Key(Sdl.Enter);
                 Assert.Equal(2, Run.Control.CurrentMenu);
             }

@@ -214,6 +214,8 @@ namespace MonkeyAirBoard_Particles
                 yield return 1;
                 Assert.False(Run.Control.GameMode);
                 Assert.Equal(7, Run.Control.CurrentMenu);
+                // A press waits for the screen's first frame, in which no button is held.
+                yield return 1;
                 yield return Run.Button(Pad, Pad.A);
                 Assert.Equal(2, Run.Control.CurrentMenu);
                 Assert.True(Run.Control.MenuMode);
