@@ -1022,10 +1022,19 @@ namespace MonkeyAirBoard_Particles
                                                 MenuMode = false;
                                                 break;
                                             }
-                                        // Unlike the gamepad branch, this branch leaves vibration
-                                        // as it is when leaving for the main menu.
                                         case 2://Main menu
                                             {
+                                                // As in the gamepad branch, rumble is stopped for
+                                                // every side that holds a pad.
+                                                if (CurrentReality.LeftMonkey.HaveGamePad)
+                                                {
+                                                    GamePad.SetVibration(CurrentReality.LeftMonkey.GamePadIndex, 0, 0);
+                                                }
+                                                if (CurrentReality.RightMonkey.HaveGamePad)
+                                                {
+                                                    GamePad.SetVibration(CurrentReality.RightMonkey.GamePadIndex, 0, 0);
+                                                }
+
                                                 CurrentMenu = 2;
                                                 ArrowPointingOption = 1;
                                                 ArrowMoving = false;
