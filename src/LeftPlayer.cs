@@ -487,27 +487,27 @@ namespace MonkeyAirBoard_Particles
                         UpdateRealAngle();
                         UpdatePaddle();
                         UpdateElbow();
-
-                        // Store movement status
-                        // If arm moved, but it was already moving, nothing to do
-
-                        if (IsMoving)
-                        {
-                            if (!ArmMoved)
-                            {
-                                IsMoving = false;
-                            }
-                        }
-
-                        // If arm moved, but it was not already moving, it starts moving
-                        else 
-                        {
-                            if (ArmMoved)
-                            {
-                                IsMoving = true;
-                            }
-                        }     
                     }
+
+                    // Store movement status
+                    // If arm moved, but it was already moving, nothing to do
+
+                    if (IsMoving)
+                    {
+                        if (!ArmMoved)
+                        {
+                            IsMoving = false;
+                        }
+                    }
+
+                    // If arm moved, but it was not already moving, it starts moving
+                    else 
+                    {
+                        if (ArmMoved)
+                        {
+                            IsMoving = true;
+                        }
+                    }     
 
                     // Check if punch or retrieve
                     if (!IsPunching && !IsRetreiving)
