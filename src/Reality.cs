@@ -352,7 +352,7 @@ namespace MonkeyAirBoard_Particles
                         {
                             SmokeDirection -= MathHelper.TwoPi;
                         }
-                        Smokes.AddSmoke(new Vector2(0.0f, (ScreenSafeZone.Y + ScreenSafeZone.Height / 2.0f)), SmokeDirection);
+                        Smokes.AddSmoke(new Vector2((float)ScreenSafeZone.X, (ScreenSafeZone.Y + ScreenSafeZone.Height / 2.0f)), SmokeDirection);
                     }
                     break;
                 case 1:
@@ -426,10 +426,10 @@ namespace MonkeyAirBoard_Particles
                 }
             }
 
-            // A goal counts only once the whole ball has left the screen, with its centre more
-            // than one radius past the edge. A ball leaving on the left scores for the right
+            // A goal counts only once the whole ball has left the safe zone, with its centre more
+            // than one radius past its edge. A ball leaving on the left scores for the right
             // player.
-            if (TheBall.CurrentCenterPosition.X < -TheBall.Radius)
+            if (TheBall.CurrentCenterPosition.X < ScreenSafeZone.X - TheBall.Radius)
             {
                 RightPlayerScore++;
                 soundBank.PlayCue("GoalSound");
