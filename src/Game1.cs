@@ -136,6 +136,8 @@ namespace MonkeyAirBoard_Particles
             this.audioEngine = new AudioEngine("Content\\Audio\\GameAudio.xgs");
             this.waveBank = new WaveBank(audioEngine, "Content\\Audio\\Wave Bank.xwb");
             this.soundBank = new SoundBank(audioEngine, "Content\\Audio\\Sound Bank.xsb");
+            // The sprite batch made above is released before it is replaced.
+            spriteBatch.Dispose();
             // Create a new SpriteBatch, which can be used to draw textures.
             spriteBatch = new SpriteBatch(GraphicsDevice);
             this.Font1 = Content.Load<SpriteFont>("Fonts\\SpriteFont1");
