@@ -309,7 +309,7 @@ namespace MonkeyAirBoard_Particles
             for (int i = 1; i <= 20; i++)
             {
                 NDP_Speed = (float)(10.0 + 20.0 * RandomNumber.NextDouble() / 2.0);
-                NDP_Direction = (float)(6.2831854820251465 * RandomNumber.NextDouble());
+                NDP_Direction = (float)(MathHelper.TwoPi * RandomNumber.NextDouble());
                 NDP_LifeTimer = 45;
                 NonDirectedParticles.AddNonDirectedParticle(Origin, NDP_Direction, NDP_Speed, false, true, true, IsPlasma, NDP_LifeTimer);
             }
@@ -327,7 +327,7 @@ namespace MonkeyAirBoard_Particles
             {
                 // Spawns 20 particles, each with a speed from 12.5 to 25, all living 40 ticks.
                 DP_Speed = (float)(12.5 + 25.0 * RandomNumber.NextDouble() / 2.0);
-                DP_Direction = (float)(6.2831854820251465 * RandomNumber.NextDouble());
+                DP_Direction = (float)(MathHelper.TwoPi * RandomNumber.NextDouble());
                 DP_LifeTimer = 40;
                 DirectedParticles.AddDirectedParticle(Origin, DP_Direction, DP_Speed, false, true, IsPlasma, DP_LifeTimer);
             }
@@ -352,7 +352,7 @@ namespace MonkeyAirBoard_Particles
                         {
                             SmokeDirection -= MathHelper.TwoPi;
                         }
-                        Smokes.AddSmoke(new Vector2((float)ScreenSafeZone.X, (ScreenSafeZone.Y + ScreenSafeZone.Height / 2.0f)), SmokeDirection);
+                        Smokes.AddSmoke(new Vector2(ScreenSafeZone.X, (ScreenSafeZone.Y + ScreenSafeZone.Height / 2.0f)), SmokeDirection);
                     }
                     break;
                 case 1:
@@ -390,7 +390,7 @@ namespace MonkeyAirBoard_Particles
                     // does not change the result.
                     if (TheBall.CurrentSpeed.Length() > ShockWaveSpeed)
                     {
-                        ShockWaves.AddShockWave(new Vector2((float)ScreenSafeZone.X, TheBall.CurrentCenterPosition.Y));
+                        ShockWaves.AddShockWave(new Vector2(ScreenSafeZone.X, TheBall.CurrentCenterPosition.Y));
                     }
                 }
                 else if (TheBall.CurrentCenterPosition.X > (ScreenSafeZone.X + ScreenSafeZone.Width - TheBall.Radius))
@@ -400,7 +400,7 @@ namespace MonkeyAirBoard_Particles
                     TheBall.CurrentSpeed.X *= -1.0f;
                     if (TheBall.CurrentSpeed.Length() > ShockWaveSpeed)
                     {
-                        ShockWaves.AddShockWave(new Vector2((float)(ScreenSafeZone.X + ScreenSafeZone.Width), TheBall.CurrentCenterPosition.Y));
+                        ShockWaves.AddShockWave(new Vector2(ScreenSafeZone.X + ScreenSafeZone.Width, TheBall.CurrentCenterPosition.Y));
                     }
                 }
             }
@@ -412,7 +412,7 @@ namespace MonkeyAirBoard_Particles
                 TheBall.CurrentSpeed.Y *= -1.0f;
                 if (TheBall.CurrentSpeed.Length() > ShockWaveSpeed)
                 {
-                    ShockWaves.AddShockWave(new Vector2(TheBall.CurrentCenterPosition.X, (float)ScreenSafeZone.Y));
+                    ShockWaves.AddShockWave(new Vector2(TheBall.CurrentCenterPosition.X, ScreenSafeZone.Y));
                 }
             }
             else if (TheBall.CurrentCenterPosition.Y > ScreenSafeZone.Y + ScreenSafeZone.Height - TheBall.Radius)
@@ -422,7 +422,7 @@ namespace MonkeyAirBoard_Particles
                 TheBall.CurrentSpeed.Y *= -1.0f;
                 if (TheBall.CurrentSpeed.Length() > ShockWaveSpeed)
                 {
-                    ShockWaves.AddShockWave(new Vector2(TheBall.CurrentCenterPosition.X, (float)(ScreenSafeZone.Y + ScreenSafeZone.Height)));
+                    ShockWaves.AddShockWave(new Vector2(TheBall.CurrentCenterPosition.X, ScreenSafeZone.Y + ScreenSafeZone.Height));
                 }
             }
 
@@ -438,7 +438,7 @@ namespace MonkeyAirBoard_Particles
                 // is the left goal and 1 is the right goal.
                 TheBall.Reset(0);
                 StartSmokeExplosion(0);
-                StartNonDirectedParticleExplosion(new Vector2((float)ScreenSafeZone.X, ScreenSafeZone.Y + ScreenSafeZone.Height / 2.0f), false);
+                StartNonDirectedParticleExplosion(new Vector2(ScreenSafeZone.X, ScreenSafeZone.Y + ScreenSafeZone.Height / 2.0f), false);
             }
             else if (TheBall.CurrentCenterPosition.X > ScreenSafeZone.X + ScreenSafeZone.Width + TheBall.Radius)
             {
@@ -447,7 +447,7 @@ namespace MonkeyAirBoard_Particles
                 RightMonkey.Vibrate(0.6f);
                 TheBall.Reset(1);
                 StartSmokeExplosion(1);
-                StartNonDirectedParticleExplosion(new Vector2((float)(ScreenSafeZone.X + ScreenSafeZone.Width), ScreenSafeZone.Y + ScreenSafeZone.Height / 2.0f), false);
+                StartNonDirectedParticleExplosion(new Vector2(ScreenSafeZone.X + ScreenSafeZone.Width, ScreenSafeZone.Y + ScreenSafeZone.Height / 2.0f), false);
             }
         }
         public void BallVSPaddleCollision()
@@ -456,7 +456,7 @@ namespace MonkeyAirBoard_Particles
             BallPaddleCollisionVector.Y = TheBall.CurrentCenterPosition.Y - LeftMonkey.CurrentPaddleCenter.Y;
             // A hit is any overlap, meaning the centre distance is less than the sum of the two
             // radii.
-            RadialDistance = ((float)(Math.Sqrt((double)((BallPaddleCollisionVector.X * BallPaddleCollisionVector.X) + (BallPaddleCollisionVector.Y * BallPaddleCollisionVector.Y)))));
+            RadialDistance = ((float)(Math.Sqrt((BallPaddleCollisionVector.X * BallPaddleCollisionVector.X) + (BallPaddleCollisionVector.Y * BallPaddleCollisionVector.Y))));
 
             if (RadialDistance < (TheBall.Radius + LeftMonkey.PaddleRadius))
             {
@@ -480,9 +480,9 @@ namespace MonkeyAirBoard_Particles
                         // A punch lifts any ball slower than 29 to a fixed 46.4, which is 29 ×
                         // 1.6. A ball already at 29 or faster keeps its own speed and only changes
                         // direction, with no flash, shockwave or particles.
-                        if (CurrentBallAbsSpeed < 29.0f)
+                        if (CurrentBallAbsSpeed < LeftPlayer.PunchScalarSpeed)
                         {
-                            CurrentBallAbsSpeed = 46.4f;
+                            CurrentBallAbsSpeed = ImpactPush * LeftPlayer.PunchScalarSpeed;
                             TheBall.IsMoving = true;
                             // Y is negated because screen Y grows downward, so the flash angle is
                             // measured with Y pointing up.
@@ -500,7 +500,7 @@ namespace MonkeyAirBoard_Particles
                         // The paddle's linear speed at the ball is reach × |angular speed|. For
                         // example, reach 100 and 0.2 give 20, and a ball slower than that leaves
                         // at 1.2 × 20 = 24.
-                        float RadialSpeed = LeftMonkey.CurrentRadiusReach * (float)(Math.Abs(LeftMonkey.CurrentAbsAngleSpeed));
+                        float RadialSpeed = LeftMonkey.CurrentRadiusReach * Math.Abs(LeftMonkey.CurrentAbsAngleSpeed);
 
                         if (CurrentBallAbsSpeed < RadialSpeed)
                         {
@@ -521,9 +521,9 @@ namespace MonkeyAirBoard_Particles
                     {
                         // A retreating paddle gives a slow ball a minimum speed of 5 so it cannot
                         // stay stuck against the paddle.
-                        if (CurrentBallAbsSpeed < 5.0f)
+                        if (CurrentBallAbsSpeed < LeftPlayer.RetrieveScalarSpeed)
                         {
-                            CurrentBallAbsSpeed = 5.0f;
+                            CurrentBallAbsSpeed = LeftPlayer.RetrieveScalarSpeed;
                             TheBall.IsMoving = true;
                             ShockWaves.AddShockWave(LeftMonkey.CurrentPaddleCenter + (LeftMonkey.PaddleRadius * BallPaddleCollisionVector));
                         }
@@ -549,7 +549,7 @@ namespace MonkeyAirBoard_Particles
             // speed. The shared fields are overwritten here.
             BallPaddleCollisionVector.X = TheBall.CurrentCenterPosition.X - RightMonkey.CurrentPaddleCenter.X;
             BallPaddleCollisionVector.Y = TheBall.CurrentCenterPosition.Y - RightMonkey.CurrentPaddleCenter.Y;
-            RadialDistance = ((float)(Math.Sqrt((double)((BallPaddleCollisionVector.X * BallPaddleCollisionVector.X) + (BallPaddleCollisionVector.Y * BallPaddleCollisionVector.Y)))));
+            RadialDistance = ((float)(Math.Sqrt((BallPaddleCollisionVector.X * BallPaddleCollisionVector.X) + (BallPaddleCollisionVector.Y * BallPaddleCollisionVector.Y))));
 
             if (RadialDistance < (TheBall.Radius + RightMonkey.PaddleRadius))
             {
@@ -565,9 +565,9 @@ namespace MonkeyAirBoard_Particles
                     //the paddle might be punching, moving or casualy retreiving at the moment the ball hits it
                     if (RightMonkey.IsPunching)
                     {
-                        if (CurrentBallAbsSpeed < 29.0f)
+                        if (CurrentBallAbsSpeed < RightPlayer.PunchScalarSpeed)
                         {
-                            CurrentBallAbsSpeed = 46.4f;
+                            CurrentBallAbsSpeed = ImpactPush * RightPlayer.PunchScalarSpeed;
                             TheBall.IsMoving = true;
                             float FlashAngle = GetRealAngle(BallPaddleCollisionVector.X, -BallPaddleCollisionVector.Y);
                             ShockWaves.AddShockWave(RightMonkey.CurrentPaddleCenter + (RightMonkey.PaddleRadius * BallPaddleCollisionVector));
@@ -580,7 +580,7 @@ namespace MonkeyAirBoard_Particles
                     }
                     else if (RightMonkey.IsMoving)
                     {
-                        float RadialSpeed = RightMonkey.CurrentRadiusReach * (float)(Math.Abs(RightMonkey.CurrentAbsAngleSpeed));
+                        float RadialSpeed = RightMonkey.CurrentRadiusReach * Math.Abs(RightMonkey.CurrentAbsAngleSpeed);
 
                         if (CurrentBallAbsSpeed < RadialSpeed)
                         {
@@ -597,9 +597,9 @@ namespace MonkeyAirBoard_Particles
                     }
                     else if (RightMonkey.IsRetreiving)
                     {
-                        if (CurrentBallAbsSpeed < 5.0f)
+                        if (CurrentBallAbsSpeed < RightPlayer.RetrieveScalarSpeed)
                         {
-                            CurrentBallAbsSpeed = 5.0f;
+                            CurrentBallAbsSpeed = RightPlayer.RetrieveScalarSpeed;
                             TheBall.IsMoving = true;
                             ShockWaves.AddShockWave(RightMonkey.CurrentPaddleCenter + (RightMonkey.PaddleRadius * BallPaddleCollisionVector));
                         }
