@@ -380,33 +380,30 @@ namespace MonkeyAirBoard_Particles
         {
             // We'll do a compass&ruler solution here
 
-            Vector2 Vector1 = CurrentPaddleCenter - Shoulder;
+            Vector2 PaddleShoulderVector = CurrentPaddleCenter - Shoulder;
             // Unit vector perpendicular to the shoulder-to-paddle line; its sign decides which of
             // the two possible elbow positions is chosen.
-            Vector2 Vector2 = new Vector2(-Vector1.Y, Vector1.X);
-            Vector2.Normalize();
-
-            float LowerArmLength = this.LowerArmLength;
-            float UpperArmRealLength = this.UpperArmRealLength;
+            Vector2 PaddleShoulderPerpendicularVector = new Vector2(-PaddleShoulderVector.Y, PaddleShoulderVector.X);
+            PaddleShoulderPerpendicularVector.Normalize();
 
             // 'x' is the distance between the SHOULDER and the projection of the ELBOW over the segment
             //      formed by the SHOULDER and the PADDLE
             // 'h' is the height of the triangle
 
-            float AbsVector1 = Vector1.Length();
+            float AbsPaddleShoulderVector = PaddleShoulderVector.Length();
             // Law of cosines: distance from the shoulder, along the shoulder-paddle line, to the
             // foot of the elbow's perpendicular. Example: d 10, lower 6, upper 8 gives x =
             // (100+36-64)/20 = 3.6 and h = sqrt(36-12.96) = 4.8.
-            float x = (AbsVector1 * AbsVector1 + LowerArmLength * LowerArmLength - UpperArmRealLength * UpperArmRealLength) / 
-                (2 * AbsVector1);
+            float x = (AbsPaddleShoulderVector * AbsPaddleShoulderVector + LowerArmLength * LowerArmLength - UpperArmRealLength * UpperArmRealLength) / 
+                (2 * AbsPaddleShoulderVector);
             // If the paddle is farther than the two lengths combined, or closer than their
             // difference, the argument is negative and h becomes NaN.
             float h = (float)Math.Sqrt(LowerArmLength * LowerArmLength - x * x);
 
-            Vector2 *= h;
-            Vector1.Normalize();
+            PaddleShoulderPerpendicularVector *= h;
+            PaddleShoulderVector.Normalize();
 
-            Elbow = Shoulder + Vector1 * x + Vector2;            
+            Elbow = Shoulder + PaddleShoulderVector * x + PaddleShoulderPerpendicularVector;            
             return;
         }
 
@@ -431,21 +428,21 @@ namespace MonkeyAirBoard_Particles
                     float NormalizedAngle = CurrentReality.GetRealAngle(ThumbVector);
 
                     // Now the question is, is this movement valid at that angle?
-                    float PretendedAngle = NormalizedAngle + MathHelper.PiOver2;
+                    float AdaptedAngle = NormalizedAngle + MathHelper.PiOver2;
 
-                    if (PretendedAngle > MathHelper.TwoPi)
-                        PretendedAngle -= MathHelper.TwoPi;
+                    if (AdaptedAngle > MathHelper.TwoPi)
+                        AdaptedAngle -= MathHelper.TwoPi;
 
                     // Targets past three quarters of a turn are on the far side of the wrap, so
                     // the difference is measured the other way around the circle to keep the step
                     // signed correctly.
-                    if (PretendedAngle > 3 * MathHelper.PiOver2)
+                    if (AdaptedAngle > 3 * MathHelper.PiOver2)
                     {                        
-                        CurrentAbsAngleSpeed = -(MathHelper.TwoPi - PretendedAngle + CurrentAbsAngle);
+                        CurrentAbsAngleSpeed = -(MathHelper.TwoPi - AdaptedAngle + CurrentAbsAngle);
                     }
                     else
                     {                        
-                        CurrentAbsAngleSpeed = PretendedAngle - CurrentAbsAngle;
+                        CurrentAbsAngleSpeed = AdaptedAngle - CurrentAbsAngle;
                     }
 
                     if (Math.Abs(CurrentAbsAngleSpeed) > MaxAbsAngleSpeed)
@@ -814,11 +811,11 @@ namespace MonkeyAirBoard_Particles
             DrawingUpperArmDestinationRectangle.Y = (int)Elbow.Y;
             DrawingUpperArmCenterPosition = Elbow;
 
-            float Lat1 = CurrentPaddleCenter.X - Elbow.X;
-            float Lat2 = CurrentPaddleCenter.Y - Elbow.Y;
+            float DeltaX = CurrentPaddleCenter.X - Elbow.X;
+            float DeltaY = CurrentPaddleCenter.Y - Elbow.Y;
             // Y is negated to turn screen coordinates into an upward-positive angle; pi/2 minus it
             // gives the clockwise sprite rotation for a sprite drawn pointing up.
-            float AbsRotation = CurrentReality.GetRealAngle(Lat1, -Lat2);
+            float AbsRotation = CurrentReality.GetRealAngle(DeltaX, -DeltaY);
 
             DrawingUpperArmRotation = MathHelper.PiOver2 - AbsRotation;
             if (DrawingUpperArmRotation < 0)
@@ -833,9 +830,9 @@ namespace MonkeyAirBoard_Particles
             // Lower arm position and rotation
             DrawingLowerArmCenterPosition = Shoulder;
 
-            Lat1 = Elbow.X - Shoulder.X;
-            Lat2 = Elbow.Y - Shoulder.Y;
-            AbsRotation = CurrentReality.GetRealAngle(Lat1, -Lat2);
+            DeltaX = Elbow.X - Shoulder.X;
+            DeltaY = Elbow.Y - Shoulder.Y;
+            AbsRotation = CurrentReality.GetRealAngle(DeltaX, -DeltaY);
 
             DrawingLowerArmRotation = MathHelper.PiOver2 - AbsRotation;
             if (DrawingLowerArmRotation < 0)

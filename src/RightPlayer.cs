@@ -297,17 +297,16 @@ namespace MonkeyAirBoard_Particles
             // Distance from the shoulder, along the shoulder–paddle line, to the foot of the
             // elbow's perpendicular (law of cosines). With a=221.76, b=287.28 and c=300, this is
             // about 39.5.
-            float FirstComponent = (c * c + a * a - b * b) / (2.0f * c);
-            float SecondComponent = c - FirstComponent;
+            float x = (c * c + a * a - b * b) / (2.0f * c);
             // Height of the elbow off the shoulder–paddle line. A negative radicand (paddle out of
             // reach) gives NaN.
-            float ThirdComponent = (float)Math.Sqrt(a * a - FirstComponent * FirstComponent);
+            float h = (float)Math.Sqrt(a * a - x * x);
             
             // The perpendicular is (−y, x), which fixes the side on which the elbow bends.
-            PaddleShoulderPerpendicularVector *= ThirdComponent;
+            PaddleShoulderPerpendicularVector *= h;
             
             PaddleShoulderVector.Normalize();
-            this.Elbow = this.Shoulder + PaddleShoulderVector * FirstComponent + PaddleShoulderPerpendicularVector;
+            this.Elbow = this.Shoulder + PaddleShoulderVector * x + PaddleShoulderPerpendicularVector;
         }
 
         /// <summary>
@@ -322,7 +321,7 @@ namespace MonkeyAirBoard_Particles
 
                 if (this.CurrentGamePadState.IsConnected)
                 {
-                    bool ValueChanged = false;
+                    bool ArmMoved = false;
                     this.ThumbVector.X = this.CurrentGamePadState.ThumbSticks.Right.X;
                     this.ThumbVector.Y = this.CurrentGamePadState.ThumbSticks.Right.Y;
                     this.ThumbScalar = this.ThumbVector.Length();
@@ -364,19 +363,19 @@ namespace MonkeyAirBoard_Particles
 
                     if (this.CurrentAbsAngleSpeed != 0)
                     {
-                        ValueChanged = true;
+                        ArmMoved = true;
                         this.CurrentAbsAngle += this.CurrentAbsAngleSpeed;
                         // Hitting a limit counts as not moving, and the speed is zeroed.
                         if (this.CurrentAbsAngle > MaxAbsAngle)
                         {
                             this.CurrentAbsAngle = MaxAbsAngle;
-                            ValueChanged = false;
+                            ArmMoved = false;
                             this.CurrentAbsAngleSpeed = 0.0f;
                         } 
                         else if (this.CurrentAbsAngle < MinAbsAngle)
                         {
                             this.CurrentAbsAngle = MinAbsAngle;
-                            ValueChanged = false;
+                            ArmMoved = false;
                             this.CurrentAbsAngleSpeed = 0.0f;
                         }
 
@@ -388,14 +387,14 @@ namespace MonkeyAirBoard_Particles
                     // IsMoving follows only whether the angle actually changed this update.
                     if (this.IsMoving)
                     {
-                        if (!ValueChanged)
+                        if (!ArmMoved)
                         {
                             this.IsMoving = false;
                         }
                     }
                     else
                     {
-                        if (ValueChanged)
+                        if (ArmMoved)
                         {
                             this.IsMoving = true;
                         }
@@ -437,7 +436,7 @@ namespace MonkeyAirBoard_Particles
         /// </summary>
         public void ManageInputKeyboard()
         {
-            bool ValueChanged = false;
+            bool ArmMoved = false;
             this.CurrentKeyboardState = Keyboard.GetState();
 
             this.CurrentAbsAngleSpeed = 0;
@@ -453,18 +452,18 @@ namespace MonkeyAirBoard_Particles
             if (this.CurrentAbsAngleSpeed != 0)
             {
                 this.CurrentAbsAngle += this.CurrentAbsAngleSpeed;
-                ValueChanged = true;
+                ArmMoved = true;
                 if (this.CurrentAbsAngle < MinAbsAngle)
                 {
                     this.CurrentAbsAngle = MinAbsAngle;
                     this.CurrentAbsAngleSpeed = 0;
-                    ValueChanged = false;
+                    ArmMoved = false;
                 }
                 else if (this.CurrentAbsAngle > MaxAbsAngle)
                 {
                     this.CurrentAbsAngle = MaxAbsAngle;
                     this.CurrentAbsAngleSpeed = 0;
-                    ValueChanged = false;
+                    ArmMoved = false;
                 }
                 this.UpdateRealAngle();
                 this.UpdatePaddle();
@@ -473,14 +472,14 @@ namespace MonkeyAirBoard_Particles
 
             if (this.IsMoving)
             {
-                if (!ValueChanged)
+                if (!ArmMoved)
                 {
                     IsMoving = false;
                 }
             }
             else
             {
-                if (ValueChanged)
+                if (ArmMoved)
                 {
                     IsMoving = true;
                 }
@@ -513,21 +512,21 @@ namespace MonkeyAirBoard_Particles
                 
                 // Attention grows with ball speed above MinAbsBallSpeed and tops out at
                 // AttentionDeficit. For example, speed 15.625 gives 0.1 × 9.375 / 18.75 = 0.05.
-                float PartialA = 0;
+                float AttentionBySpeed = 0;
                 if (this.CurrentAbsBallSpeed > this.MinAbsBallSpeed)
                 {
-                    PartialA = AttentionDeficit * (this.CurrentAbsBallSpeed - this.MinAbsBallSpeed) / (this.MaxAbsBallSpeed - this.MinAbsBallSpeed);
+                    AttentionBySpeed = AttentionDeficit * (this.CurrentAbsBallSpeed - this.MinAbsBallSpeed) / (this.MaxAbsBallSpeed - this.MinAbsBallSpeed);
                 }
                 
-                float PartialB = 0;
+                float AttentionByDistance = 0;
                 // Attention also grows as the ball comes closer than MaxBallDistance; the larger
                 // of the two terms is used.
                 if (this.CurrentBallDistance < this.MaxBallDistance)
                 {
-                    PartialB = AttentionDeficit * (this.MaxBallDistance - this.CurrentBallDistance) / (this.MaxBallDistance - this.MinBallDistance);
+                    AttentionByDistance = AttentionDeficit * (this.MaxBallDistance - this.CurrentBallDistance) / (this.MaxBallDistance - this.MinBallDistance);
                 }
                 
-                this.AttentionIndicator = Math.Max(PartialA, PartialB);
+                this.AttentionIndicator = Math.Max(AttentionBySpeed, AttentionByDistance);
                 
                 // The aim is refreshed only with this probability each update, so the arm lags
                 // behind the ball. Otherwise it keeps turning toward the last stored aim.
@@ -580,7 +579,7 @@ namespace MonkeyAirBoard_Particles
                 // A 10% chance per update to punch, but only while the ball is within full reach
                 // of the core. A thousandth of a pixel covers float rounding, so a ball that Reset
                 // placed at exactly full reach counts as within it.
-                if (this.CurrentReality.RandomNumber.NextDouble() <= 0.10f && (this.CurrentReality.TheBall.CurrentCenterPosition - this.CoreCenter).Length() <= this.MaxRadiusReach + 0.001f)
+                if (this.CurrentReality.RandomNumber.NextDouble() <= AttentionDeficit && (this.CurrentReality.TheBall.CurrentCenterPosition - this.CoreCenter).Length() <= this.MaxRadiusReach + 0.001f)
                 { 
                     if (!this.IsPunching && !this.IsRetreiving) 
                     { 
