@@ -42,7 +42,7 @@ namespace MonkeyAirBoard_Particles
         public void AddNonDirectedParticle(Vector2 StartPosition, Vector2 StartSpeed,
             bool HasGravity, bool HasFriction, bool HasIntensity, bool IsPlasma, int LifeTime)
         {
-            bool AnythingWasAdded;
+            bool LookingForSpace;
 
             // A full pool drops the request silently; it relies on the counter matching the
             // non-null slots.
@@ -52,14 +52,14 @@ namespace MonkeyAirBoard_Particles
             }
             else
             {
-                AnythingWasAdded = true;
+                LookingForSpace = true;
                 // The loop flag is cleared when a free slot is taken, so the first null slot from
                 // index 0 is used.
-                for (ObjectCounter = 0; AnythingWasAdded; ObjectCounter++)
+                for (ObjectCounter = 0; LookingForSpace; ObjectCounter++)
                 {
                     if (NonDirectedParticleList[ObjectCounter] == null)
                     {
-                        AnythingWasAdded = false;
+                        LookingForSpace = false;
                         NonDirectedParticleList[ObjectCounter] = new NonDirectedParticle(
                             StartPosition, StartSpeed, HasGravity, HasFriction, HasIntensity, IsPlasma, LifeTime);
                         ActiveNonDirectedParticles++;
@@ -71,7 +71,7 @@ namespace MonkeyAirBoard_Particles
         public void AddNonDirectedParticle(Vector2 StartPosition, float Angle, float AbsSpeed,
             bool HasGravity, bool HasFriction, bool HasIntensity, bool IsPlasma, int LifeTime)
         {
-            bool AnythingWasAdded;
+            bool LookingForSpace;
             Vector2 vStartSpeed;
 
             if (ActiveNonDirectedParticles == NonDirectedParticleListSize)
@@ -80,12 +80,12 @@ namespace MonkeyAirBoard_Particles
             }
             else
             {
-                AnythingWasAdded = true;
-                for (ObjectCounter = 0; AnythingWasAdded; ObjectCounter++)
+                LookingForSpace = true;
+                for (ObjectCounter = 0; LookingForSpace; ObjectCounter++)
                 {
                     if (NonDirectedParticleList[ObjectCounter] == null)
                     {
-                        AnythingWasAdded = false;
+                        LookingForSpace = false;
                         // Y is negated because screen Y grows downward, so Angle 0 points right
                         // and pi/2 points up; e.g. AbsSpeed 10 at pi/2 gives (0, -10).
                         vStartSpeed = new Vector2(
