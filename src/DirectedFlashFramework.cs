@@ -64,7 +64,7 @@ namespace MonkeyAirBoard_Particles {
                     if (CurrentDirectedFlash.Intensity >= 0)
                         DrawingColor.A = (byte)CurrentDirectedFlash.Intensity;
                     else
-                        DrawingColor.A = (byte)0;
+                        DrawingColor.A = 0;
 
                     // The origin sits at the bottom centre of the sprite, so the flash extends
                     // away from its origin point instead of being centred on it.

@@ -67,7 +67,7 @@ namespace MonkeyAirBoard_Particles
                 // Shrinks linearly from 40 at full life to 5 at zero; e.g. LifeTime 100,
                 // LifeRemaining 50 gives 5 + 35 * 0.5 = 22.5. A LifeTime of zero divides by zero
                 // here.
-                CurrentDiameter = MinDiameter + (MaxDiameter - MinDiameter) * ((float)LifeRemaining / (float)LifeTime);
+                CurrentDiameter = MinDiameter + (MaxDiameter - MinDiameter) * ((float)LifeRemaining / LifeTime);
             }
 
             LifeRemaining--;
