@@ -106,7 +106,7 @@ namespace MonkeyAirBoard_Particles
                     
                     // The magnitude was measured before friction, so the ball stops on the update
                     // after its speed first drops below 1.
-                    if(SpeedMagnitude < 1.0f)
+                    if(SpeedMagnitude < MinSpeed)
                     {
                         this.CurrentSpeed *= 0;
                     }

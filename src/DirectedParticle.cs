@@ -84,7 +84,7 @@ namespace MonkeyAirBoard_Particles {
                 CurrentSpeed *= AbsSpeedDecreasePercentage;
 
             // The diameter goes from 30 at full life down to 5. A LifeTime of 0 divides by zero.
-            CurrentDiameter = 5 + MaxSpeed * ((float)LifeRemaining / (float)LifeTime);
+            CurrentDiameter = MinDiameter + (MaxDiameter - MinDiameter) * ((float)LifeRemaining / LifeTime);
 
             CurrentLenght = LenghtConstant * CurrentDiameter * CurrentSpeed.Length();
 

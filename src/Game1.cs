@@ -564,8 +564,8 @@ namespace MonkeyAirBoard_Particles
                     // shows as "[12:34]" and 5 remaining shows as "[0:5]" because the second field
                     // is not zero-padded. Once GameTimer goes past 5000 the value turns negative
                     // and both fields print with a minus sign.
-                    int tempint = 5000 - GameControl.GameTimer;
-                    spriteBatch.DrawString(Font1, "[" + ((tempint)/ 100 ) + ":" + (tempint%100)  + "]", this.TimePosition, Color.Blue);
+                    int RemainingTime = GameMannager.GameTime - GameControl.GameTimer;
+                    spriteBatch.DrawString(Font1, "[" + ((RemainingTime)/ 100 ) + ":" + (RemainingTime%100)  + "]", this.TimePosition, Color.Blue);
                 }
             }
             spriteBatch.End();

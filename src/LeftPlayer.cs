@@ -282,7 +282,7 @@ namespace MonkeyAirBoard_Particles
             this.MinBallDistance = this.MinRadiusReach;
             this.MaxBallDistance = this.ScreenSafeZone.Width / 2 + 0.5f * MinRadiusReach;
             this.MinAbsBallSpeed = RetrieveScalarSpeed * 1.25f;
-            this.MaxAbsBallSpeed = 25.0f;
+            this.MaxAbsBallSpeed = BouncingBall.MaxSpeed;
 
             // Compute initial values for composite vars
             UpdateRealAngle();

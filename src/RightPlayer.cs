@@ -172,7 +172,7 @@ namespace MonkeyAirBoard_Particles
             // this.
             this.MaxBallDistance = this.ScreenSafeZone.Width / 2 + CoreCenterPercentageX * this.MinRadiusReach;
             this.MinAbsBallSpeed = 6.25f;
-            this.MaxAbsBallSpeed = 25f;
+            this.MaxAbsBallSpeed = BouncingBall.MaxSpeed;
 
             // Order matters: the paddle is placed from the real angle, and the elbow from the
             // paddle.

@@ -124,7 +124,7 @@ namespace MonkeyAirBoard_Particles {
 
                     // The initial speed falls between 20 and 30 units per update, and Smoke
                     // friction then shrinks it by 15% each update.
-                    TempMovementSpeed = 20f + 10f * (float)RandomNumber.NextDouble();
+                    TempMovementSpeed = Smoke.MinMovementSpeed + (Smoke.MaxMovementSpeed - Smoke.MinMovementSpeed) * (float)RandomNumber.NextDouble();
                     // The random term is multiplied by zero, so the spin magnitude is always PI/2
                     // and only its sign is random.
                     TempRotationSpeed = (float)Math.PI / 2 + 0 * (float)RandomNumber.NextDouble();
